@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[System.Serializable]
+public class menuBgPlay : MonoBehaviour {
+
+/// <summary>
+/// Leaving the play background hides it and puts the play button back on its off texture.
+/// </summary>
+public virtual void OnMouseExit(){
+	(GameObject.Find("menu_play_bg").GetComponent(typeof(GUITexture)) as GUITexture).guiTexture.enabled=false;
+	(GameObject.Find("menu_play").GetComponent(typeof(GUITexture)) as GUITexture).guiTexture.texture = Resources.Load("menu_playgame_off") as Texture;
+}
+public virtual void OnMouseUp(){
+	menuPlay.showCharSelection();
+	
+		GameObject _go = GameObject.Find("mainMenuGUI");
+		menuGUI _gui = _go.GetComponent(typeof(menuGUI)) as menuGUI;
+		_gui.sound_play("click");
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Back button from the character screen to the main menu.
+/// </summary>
+[Serializable]
+public class menuPrevious : MonoBehaviour
+{
+    public virtual void OnMouseUp()
+    {
+        ((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+
+        GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
+
+        Component[] _guiTextures = GameObject.Find("selectCharacterMenuGUI").GetComponentsInChildren(typeof(GUITexture));
+        GUITexture guiTexture = null;
+
+        foreach(GUITexture charTexture in _guiTextures)
+        {
+            guiTexture = charTexture as GUITexture;
+            guiTexture.enabled = false;
+        }
+        
+        var main_guiTextures = GameObject.Find("mainMenuGUI").GetComponentsInChildren(typeof(GUITexture));
+        foreach(GUITexture mainTexture in main_guiTextures)
+        {
+            guiTexture = mainTexture as GUITexture;
+            
+            // These panels start hidden and only appear when hovered, so returning leaves them
+            // off.
+            if(guiTexture.name == "menu_credits_bg" || guiTexture.name == "menu_games_bg" || guiTexture.name == "menu_games_juan" || guiTexture.name == "menu_games_taykron")
+                continue;
+            
+            guiTexture.enabled = true;
+        }
+    }
+
+    public virtual void Update()
+    {
+        if ((Input.GetKeyUp(KeyCode.Escape) && (guiTexture != null)) && guiTexture.enabled)
+            OnMouseUp();
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Back button from the level screen to the character screen.
+/// </summary>
+[Serializable]
+public class menuPreviousSelectChar : MonoBehaviour
+{
+	public virtual void OnMouseUp()
+	{
+		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+
+		// Hides the whole level screen before showing the character screen again.
+		Component[] _guiTextures = GameObject.Find("selectLevel").GetComponentsInChildren(typeof(GUITexture));
+        GUITexture guiTexture = null;
+
+        foreach(GUITexture levelTexture in _guiTextures)
+        {
+            guiTexture = levelTexture as GUITexture;
+            guiTexture.enabled = false;
+        }
+	    
+        GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
+
+        Component[]  char_guiTextures = GameObject.Find("selectCharacterMenuGUI").GetComponentsInChildren(typeof(GUITexture));
+        
+        foreach(GUITexture charTexture in char_guiTextures)
+        {
+            guiTexture = charTexture as GUITexture;
+            guiTexture.enabled = true;
+        }
+	}
+
+	public virtual void Update ()
+	{
+		if ((Input.GetKeyUp(KeyCode.Escape) && (guiTexture != null)) && guiTexture.enabled)
+			OnMouseUp();
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Starts the boss stage directly instead of going through the level grid.
+/// </summary>
+[Serializable]
+public class menuSelectBossLevel : MonoBehaviour
+{
+	public virtual void  Start()
+	{
+	}
+
+	public virtual void  Update()
+	{
+	}
+
+	public virtual void  OnMouseUp()
+	{
+		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+	    
+	    // Boss stage is world 4, level 17.
+	    menuLevelHighlight.StartWorldLevel(4u, 17u);
+	}
+}

@@ -1,0 +1,57 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Level button or star icon; unlocked once this level or the one before it has stars.
+/// </summary>
+[Serializable]
+public class menuSelectLevelClick : MonoBehaviour
+{
+	public int level = 0;
+	public int world;
+	private GUITexture mygui;
+
+	public virtual void  Start()
+	{
+	    mygui = (GUITexture) ((gameObject.GetComponent(typeof(GUITexture))) as GUITexture);
+
+	    // A missing key reads as -1, so levels never played count as locked.
+	    int nstars = PlayerPrefs.GetInt(RuntimeServices.op_Addition("level_stars_", level), -1);
+	    int prev_nstars = PlayerPrefs.GetInt(RuntimeServices.op_Addition("level_stars_", level-1), -1);
+
+	    // Unlocked buttons become fully opaque; locked ones keep the dimmer alpha set in the
+	    // scene.
+	    if (nstars > 0 || prev_nstars > 0)
+	    {
+	        float alpha = 1.0f;
+	        Color c = mygui.color;
+	        c.a = alpha;
+	        mygui.color = c;
+
+	        // Star icons end in their index digit, e.g. "star_3" turns lit when the level has 3 or
+	        // more stars.
+	        if (name.Substring(0, 5) == "star_")
+	        {
+	            int str = UnityBuiltins.parseInt(RuntimeServices.op_Addition(string.Empty, nstars));
+	            int str_number = UnityBuiltins.parseInt(name.Substring(name.Length-1, 1));
+	            if (str_number <= str)
+	                mygui.texture = Resources.Load("level_star_1") as Texture;
+	        }
+	    }
+
+	}
+
+	public virtual void  OnMouseUp()
+	{
+	    // Alpha under 0.5 marks a locked level, so clicks are ignored.
+	    if (mygui.guiTexture.color.a < 0.5f)
+	        return;
+
+		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+	    
+	    menuLevelHighlight.StartWorldLevel((uint)world, (uint)level);
+	}
+}
