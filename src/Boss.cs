@@ -126,9 +126,9 @@ public class Boss : MonoBehaviour
                 else
                 {
                     // Score and win are applied once, since the boss destroys itself in the same
-                    // frame.
+                    // frame; the win runs on boss_level, so it outlives the boss.
                     BossLevel.score += 10000;
-                    StartCoroutine_Auto(boss_level.win());
+                    boss_level.StartCoroutine_Auto(boss_level.win());
                     Destroy(gameObject);
                 }
 

@@ -374,9 +374,9 @@ public class Enemy : MonoBehaviour
                 }
                 // Obtener la nueva posición a la que debe entrar el enemigo:
                 destiny = get_new_destiny();
-                // This continue skips the yield at the bottom, so the next pick happens in the
-                // same frame.
+                // With no open neighbour a frame passes before the next pick.
                 if (destiny.x == 0) {
+                    yield return null;
                     continue;
                 }
                 lastDirectionTime = Time.time;

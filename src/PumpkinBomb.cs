@@ -38,7 +38,7 @@ public class PumpkinBomb : MonoBehaviour {
 		audio.Play();
 		timeTrigger = Time.time;
 		// Only a hit on the player hurts them.
-		if (other.gameObject.tag == "Player") StartCoroutine((c.GetComponent(typeof(CharController)) as CharController).BossAttacked());
+		if (other.gameObject.tag == "Player") (c.GetComponent(typeof(CharController)) as CharController).StartCoroutine((c.GetComponent(typeof(CharController)) as CharController).BossAttacked());
 	}
 
 	public virtual void Main() {

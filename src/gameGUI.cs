@@ -178,7 +178,7 @@ public class gameGUI : MonoBehaviour {
 				_lifes1.texture = texture_numbers[(int)myhcar] as Texture;
 		
 				if(!_lifes2.enabled) _lifes2.enabled=true;
-				_lifes2.texture = texture_numbers[(int)(myhcar % 10)] as Texture;
+				_lifes2.texture = texture_numbers[(int)(var_lifes / 10 % 10)] as Texture;
 			}
 
 	}

@@ -27,9 +27,9 @@ public class menuPlay : MonoBehaviour
 	    //Games background
 	    var gui_games_bg = (GUITexture) ((GameObject.Find("menu_games_bg").GetComponent(typeof(GUITexture))) as GUITexture);
 	    gui_games_bg.guiTexture.enabled = false;
-	    var gui_games_juan = (GUITexture) ((GameObject.Find("menu_games_juan").GetComponent(typeof(GUITexture))) as GUITexture);
+	    var gui_games_juan = (GUITexture) ((GameObject.Find("menu_games_author1").GetComponent(typeof(GUITexture))) as GUITexture);
 	    gui_games_juan.guiTexture.enabled = false;
-	    var gui_games_taykron = (GUITexture) ((GameObject.Find("menu_games_taykron").GetComponent(typeof(GUITexture))) as GUITexture);
+	    var gui_games_taykron = (GUITexture) ((GameObject.Find("menu_games_author2").GetComponent(typeof(GUITexture))) as GUITexture);
 	    gui_games_taykron.guiTexture.enabled = false;
 	    
 	    var gui_credits = (GUITexture) ((GameObject.Find("menu_credits").GetComponent(typeof(GUITexture))) as GUITexture);

@@ -32,7 +32,7 @@ public class menuPrevious : MonoBehaviour
             
             // These panels start hidden and only appear when hovered, so returning leaves them
             // off.
-            if(guiTexture.name == "menu_credits_bg" || guiTexture.name == "menu_games_bg" || guiTexture.name == "menu_games_juan" || guiTexture.name == "menu_games_taykron")
+            if(guiTexture.name == "menu_credits_bg" || guiTexture.name == "menu_games_bg" || guiTexture.name == "menu_games_author1" || guiTexture.name == "menu_games_author2")
                 continue;
             
             guiTexture.enabled = true;
