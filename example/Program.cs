@@ -28,14 +28,14 @@ static class Program
   {
     switch (w[0]) {
       case "click": case "enter": case "exit":
-        var go = GameObject.Find (w[1]);
-        var gui = go ? go.GetComponent<GUITexture> () : null;
-        if (!go) Console.WriteLine (w[1] + " is not in the scene");
-        else if (gui && !gui.enabled) Console.WriteLine (w[1] + " is not shown");
-        else {
-          Engine.Send (go, w[0] == "click" ? "OnMouseUp" : w[0] == "enter" ? "OnMouseEnter" : "OnMouseExit");
-          Engine.Frame ();
-        }
+        Engine.input = () => {
+          var go = GameObject.Find (w[1]);
+          var gui = go ? go.GetComponent<GUITexture> () : null;
+          if (!go) Console.WriteLine (w[1] + " is not in the scene");
+          else if (gui && !gui.enabled) Console.WriteLine (w[1] + " is not shown");
+          else Engine.Send (go, w[0] == "click" ? "OnMouseUp" : w[0] == "enter" ? "OnMouseEnter" : "OnMouseExit");
+        };
+        Engine.Frame ();
         break;
       case "key":
         Input.keysUp.Add (w[1]);

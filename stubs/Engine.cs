@@ -32,6 +32,7 @@ namespace UnityEngine
     internal static readonly List<Coroutine> coroutines = new List<Coroutine> ();
     internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject> ();
     internal static Action<int> builder;
+    internal static Action input;
     internal static int pendingLevel = -1, level;
     internal static bool loading, quit;
     internal static long frame;
@@ -81,6 +82,8 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) behaviours.Add (mb);
       foreach (var mb in behaviours)
         if (!mb.started && mb.enabled && !mb.destroyed) { mb.started = true; Call (mb, "Start"); }
+      input?.Invoke ();
+      input = null;
       if (Time.timeScale > 0) Physics.Step ();
       foreach (var mb in behaviours)
         if (mb.started && mb.enabled && !mb.destroyed) Call (mb, "Update");
