@@ -26,13 +26,14 @@ static class Program
 
   static void Run (string[] w)
   {
+    var name = string.Join (" ", w, 1, w.Length - 1);
     switch (w[0]) {
       case "click": case "enter": case "exit":
         Engine.input = () => {
-          var go = GameObject.Find (w[1]);
+          var go = GameObject.Find (name);
           var gui = go ? go.GetComponent<GUITexture> () : null;
-          if (!go) Console.WriteLine (w[1] + " is not in the scene");
-          else if (gui && !gui.enabled) Console.WriteLine (w[1] + " is not shown");
+          if (!go) Console.WriteLine (name + " is not in the scene");
+          else if (gui && !gui.enabled) Console.WriteLine (name + " is not shown");
           else Engine.Send (go, w[0] == "click" ? "OnMouseUp" : w[0] == "enter" ? "OnMouseEnter" : "OnMouseExit");
         };
         Engine.Frame ();
@@ -51,7 +52,7 @@ static class Program
         for (int n = (int)Math.Round (double.Parse (w[1]) * 30); n > 0 && !Engine.quit; n--) Engine.Frame ();
         break;
       case "show":
-        if (w.Length > 1) ShowObject (w[1]); else Show ();
+        if (w.Length > 1) ShowObject (name); else Show ();
         break;
       case "prefs":
         foreach (var pair in PlayerPrefs.Values) Console.WriteLine (pair.Key + " = " + pair.Value);

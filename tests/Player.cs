@@ -45,7 +45,7 @@ static class Player
   // What each run of the command printed, in order.
   public static string[] Sections (string output, string command)
   {
-    return output.Split ("\n> ").Where (s => s.StartsWith (command + "\n")).ToArray ();
+    return output.Split ("\n> ").Where (s => s == command || s.StartsWith (command + "\n")).ToArray ();
   }
 
   public static string Line (string output, string start)
