@@ -1,0 +1,82 @@
+using System.Linq;
+using Xunit;
+using static Player;
+
+public class BossTests
+{
+  const string Boss = "click menu_go_to_boss\n";
+  const string Unlocked = "level_stars_15 int 1\n";
+
+  // Cycles of 3 s, one a pumpkin: steps aside as it falls (unless told to stay), throws two bombs,
+  // and looks at the scene at least once a second.
+  static string Fight (int cycles, int stayFor = 0)
+  {
+    var script = Boss + "wait 4\n";
+    for (int k = 0; k < cycles; k++)
+      script += (k < stayFor ? "wait 0.3\n" : Walk (k % 2 == 0 ? 1 : -1, 0, 1)) + "show\n" + Fire + "wait 1\nshow\n" + Fire + "wait 0.8\nshow\nwait 0.8333\nshow\n";
+    return script;
+  }
+
+  static string Stats (string output)
+  {
+    return Sections (output, "show").First (s => s.Contains ("win_next_bg"));
+  }
+
+  [Fact]
+  public void Boss_level_starts_with_ready_go_the_camera_sweep_and_the_laugh ()
+  {
+    var output = Run (Boss + "wait 1\nshow\nwait 3.1\nshow\nshow scare_crow\nshow Main Camera", Unlocked);
+    var shows = Sections (output, "show");
+    Assert.Contains ("  ready texture", shows[0]);
+    Assert.Contains ("Cow [Player] (174.0, 0.0, 97.0)", shows[0]);
+    Assert.Contains ("[sound] sound_boss_laugh", output);
+    Assert.Contains ("boss_life_33 texture -", shows[1]);
+    Assert.Contains ("lifes_number_1 texture yellow_font_3", shows[1]);
+    Assert.Contains ("Boss state=1", output);
+    Assert.Contains ("level_time=4.03", output);
+    Assert.Contains ("Main Camera [MainCamera] (172.0, 160.0, -121.0)", output);
+  }
+
+  [Fact]
+  public void Pumpkins_fall_on_the_player_until_game_over_returns_to_level_selection ()
+  {
+    var output = Run (Boss + "wait 4.5\nshow Floor\nwait 6\nshow\nwait 4.2\nshow", Unlocked);
+    Assert.Contains ("pumpkin(Clone)", output);
+    Assert.Contains ("[sound] sound_hit", output);
+    Assert.Contains ("BossLevel static current_lifes=2", output);
+    var shows = Sections (output, "show");
+    Assert.Contains ("[sound] sound_game_over", output);
+    Assert.Contains ("game_over texture", shows[0]);
+    Assert.Contains ("scene 0", shows[1]);
+    Assert.Contains ("level_1 texture", shows[1]);
+  }
+
+  [Fact]
+  public void Bombs_thrown_break_a_barrel_in_six_hits_and_hit_the_boss_and_a_rock_stops_them ()
+  {
+    var throwTwice = Fire + "wait 1\n" + Fire + "wait 1\nshow\n";
+    var output = Run (Boss + "wait 4\n" + Walk (-1, 0, 4.4f) + throwTwice + throwTwice + throwTwice + throwTwice + "wait 2\nshow\nshow Floor\n"
+        + Walk (-1, 0, 3) + Fire + "wait 1\nshow\n", Unlocked);
+    var shows = Sections (output, "show");
+    Assert.Contains ("barrel [Untagged] (130.0, 0.0, 115.0)", shows[2]);
+    Assert.DoesNotContain ("barrel [Untagged] (130.0, 0.0, 115.0)", shows[4]);
+    Assert.Contains ("score=250", Sections (output, "show Floor")[0]);
+    Assert.Contains ("[sound] sound_zombie_die", output);
+    Assert.Contains ("boss_life_33 texture mini_bar_red", shows[4]);
+    Assert.Contains ("boss_life_32 texture -", shows[4]);
+    Assert.Matches (@"gravity_bomb\(Clone\) \[Untagged\] \(10\d\.\d, \d+\.\d, 10\d\.\d\)", shows[5]);
+  }
+
+  [Fact]
+  public void The_boss_falls_at_its_33rd_hit_for_10000_and_the_stars_then_the_menu ()
+  {
+    var output = Run (Fight (17) + "show Floor\nwait 2\nshow", Unlocked);
+    Assert.Contains ("boss_life_1 texture mini_bar_red", output);
+    Assert.Contains ("[sound] sound_level_complete", output);
+    var stats = Stats (output);
+    Assert.Contains ("win_star3 texture star_rank", stats);
+    Assert.DoesNotContain ("scare_crow [boss]", stats);
+    Assert.Contains ("score=10000", output);
+    Assert.Contains ("mainMenuGUI texture", Sections (output, "show").Last ());
+  }
+}
