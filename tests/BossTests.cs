@@ -70,7 +70,7 @@ public class BossTests
   [Fact]
   public void The_boss_falls_at_its_33rd_hit_for_10000_and_the_stars_then_the_menu ()
   {
-    var output = Run (Fight (17) + "wait 1\nshow\nshow Floor\nwait 2.5\nshow", Unlocked);
+    var output = Run (Fight (17) + "wait 1\nshow Floor\nwait 1\nshow\nwait 1.5\nshow", Unlocked);
     Assert.Contains ("boss_life_2 texture mini_bar_red", output);
     Assert.Contains ("[sound] sound_level_complete", output);
     var stats = Stats (output);
