@@ -23,8 +23,10 @@ static class Player
     using var host = Process.Start (start);
     host.StandardInput.Write (commands + "\nprefs\n");
     host.StandardInput.Close ();
-    var output = host.StandardOutput.ReadToEnd ();
-    host.WaitForExit ();
+    var reading = host.StandardOutput.ReadToEndAsync ();
+    if (!host.WaitForExit (60000)) host.Kill ();
+    Assert.True (reading.Wait (1000), "the game froze");
+    var output = reading.Result;
     File.Delete (file);
     return output;
   }
