@@ -31,13 +31,8 @@ namespace UnityEngine
   {
     public AudioClip clip;
     public bool playOnAwake = true;
-    public bool isPlaying;
-    public void Play ()
-    {
-      isPlaying = true;
-      if (clip) Console.WriteLine ("[sound] " + clip.name);
-    }
-    public void Stop () { isPlaying = false; }
+    public void Play () { if (clip) Console.WriteLine ("[sound] " + clip.name); }
+    public void Stop () { }
   }
 
   public class AudioListener : Behaviour { }

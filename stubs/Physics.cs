@@ -51,7 +51,7 @@ namespace UnityEngine
 
   public class Rigidbody : Component
   {
-    public Vector3 velocity;
+    internal Vector3 velocity;
     public float mass = 1;
     public bool useGravity = true;
     public bool isKinematic;

@@ -45,7 +45,7 @@ namespace UnityEngine
   }
 
   public class GUIStyle { }
-  public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+  public enum ScaleMode { StretchToFill, ScaleToFit }
 
   public static class GUI
   {
@@ -118,5 +118,5 @@ namespace UnityEngine
     public static T Load<T> (string name) where T : Object { return Load (name) as T; }
   }
 
-  public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+  public enum WrapMode { Loop, PingPong }
 }
