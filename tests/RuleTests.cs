@@ -30,6 +30,20 @@ public class RuleTests
   }
 
   [Fact]
+  public void An_enemy_walking_at_a_bomb_turns_back ()
+  {
+    var script = Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + Walk (0, 1, 1.9f) + Fire + Walk (0, -1, 1.9f);
+    for (int k = 0; k < 12; k++) script += "wait 0.2\nshow\n";
+    var output = Run (script);
+    Assert.Contains ("bomb(Clone) [bombs] (170.0, 0.8, 190.0)", output);
+    var wolf = Sections (output, "show").Select (s => float.Parse (System.Text.RegularExpressions.Regex.Match (s, @"wolf \[enemies\] \((\S+),").Groups[1].Value,
+        System.Globalization.CultureInfo.InvariantCulture)).ToList ();
+    Assert.InRange (wolf.Min (), 177.5f, 182);
+    Assert.True (wolf.Last () > wolf.Min () + 5);
+    Assert.DoesNotContain ("[sound] sound_enemy_die", output);
+  }
+
+  [Fact]
   public void Stars_at_the_exit_need_the_power_up_for_three_and_stored_stars_are_never_lowered ()
   {
     var output = Run (Level (1) + Walk (1, 0, 1) + Fire + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 3.5\n" + Walk (0, -1, 1) + "wait 3\nshow", "level_stars_1 int 3\n");
