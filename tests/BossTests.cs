@@ -4,28 +4,10 @@ using static Player;
 
 public class BossTests
 {
-  const string Boss = "click menu_go_to_boss\n";
-  const string Unlocked = "level_stars_15 int 1\n";
-
-  // Cycles of 3 s, one a pumpkin: steps aside as it falls (unless told to stay), throws two bombs,
-  // and looks at the scene at least once a second.
-  static string Fight (int cycles, int stayFor = 0)
-  {
-    var script = Boss + "wait 4\n";
-    for (int k = 0; k < cycles; k++)
-      script += (k < stayFor ? "wait 0.3\n" : Walk (k % 2 == 0 ? 1 : -1, 0, 1)) + "show\n" + Fire + "wait 1\nshow\n" + Fire + "wait 0.8\nshow\nwait 0.8333\nshow\n";
-    return script;
-  }
-
-  static string Stats (string output)
-  {
-    return Sections (output, "show").First (s => s.Contains ("win_next_bg"));
-  }
-
   [Fact]
   public void Boss_level_starts_with_ready_go_the_camera_sweep_and_the_laugh ()
   {
-    var output = Run (Boss + "wait 1\nshow\nwait 3.1\nshow\nshow scare_crow\nshow Main Camera", Unlocked);
+    var output = Run (ToBoss + "wait 1\nshow\nwait 3.1\nshow\nshow scare_crow\nshow Main Camera", Unlocked);
     var shows = Sections (output, "show");
     Assert.Contains ("  ready texture", shows[0]);
     Assert.Contains ("Cow [Player] (174.0, 0.0, 97.0)", shows[0]);
@@ -40,7 +22,7 @@ public class BossTests
   [Fact]
   public void Pumpkins_fall_on_the_player_until_game_over_returns_to_level_selection ()
   {
-    var output = Run (Boss + "wait 4.5\nshow Floor\nwait 6\nshow\nwait 4.2\nshow", Unlocked);
+    var output = Run (ToBoss + "wait 4.5\nshow Floor\nwait 6\nshow\nwait 4.2\nshow", Unlocked);
     Assert.Contains ("pumpkin(Clone)", output);
     Assert.Contains ("[sound] sound_hit", output);
     Assert.Contains ("BossLevel static current_lifes=2", output);
@@ -55,7 +37,7 @@ public class BossTests
   public void Bombs_thrown_break_a_barrel_in_six_hits_and_hit_the_boss_and_a_rock_stops_them ()
   {
     var throwTwice = Fire + "wait 1\n" + Fire + "wait 1\nshow\n";
-    var output = Run (Boss + "wait 4\n" + Walk (-1, 0, 4.4f) + throwTwice + throwTwice + throwTwice + throwTwice + "wait 2\nshow\nshow Floor\n"
+    var output = Run (ToBoss + "wait 4\n" + Walk (-1, 0, 4.4f) + throwTwice + throwTwice + throwTwice + throwTwice + "wait 2\nshow\nshow Floor\n"
         + Walk (-1, 0, 3) + Fire + "wait 1\nshow\n", Unlocked);
     var shows = Sections (output, "show");
     Assert.Contains ("barrel [Untagged] (130.0, 0.0, 115.0)", shows[2]);

@@ -44,6 +44,28 @@ static class Player
 
   public const string Fire = "mouse up 650 100\n";
 
+  // From the start cell: one cell right and one up, off the lines of a bomb left on the start cell.
+  public static readonly string Hide = Walk (1, 0, 1) + Walk (0, 1, 1);
+
+  public const string ToBoss = "click menu_go_to_boss\n";
+  public const string Unlocked = "level_stars_15 int 1\n";
+
+  // The boss level in cycles of 3 s, one a pumpkin: steps aside as it falls, throws two bombs, and
+  // looks at the scene at least once a second; standFirst lets the first pumpkin fall on the player.
+  public static string Fight (int cycles, bool standFirst = false)
+  {
+    var script = ToBoss + "wait 4\n" + (standFirst ? "wait 3.0333\n" : "");
+    for (int k = 0; k < cycles; k++)
+      script += Walk (k % 2 == 0 ? 1 : -1, 0, 1) + "show\n" + Fire + "wait 1\nshow\n" + Fire + "wait 0.8\nshow\nwait 0.8333\nshow\n";
+    return script;
+  }
+
+  // The stats screen shown at the end of a level.
+  public static string Stats (string output)
+  {
+    return Sections (output, "show").First (s => s.Contains ("win_next_bg"));
+  }
+
   // What each run of the command printed, in order.
   public static string[] Sections (string output, string command)
   {

@@ -5,7 +5,6 @@ using static Player;
 // The rules and branches the jobs rest on.
 public class RuleTests
 {
-  static readonly string Hide = Walk (1, 0, 1) + Walk (0, 1, 1);
   static readonly string PickPowerUp = Fire + Hide + "wait 3.3\n" + Walk (-1, 0, 1) + "wait 1\n";
 
   [Fact]
@@ -56,13 +55,9 @@ public class RuleTests
   [Fact]
   public void A_hit_leaves_one_star_at_the_boss ()
   {
-    var script = "click menu_go_to_boss\nwait 4\nwait 3.0333\n";
-    for (int k = 0; k < 20; k++)
-      script += Walk (k % 2 == 0 ? 1 : -1, 0, 1) + "show\n" + Fire + "wait 1\nshow\n" + Fire + "wait 0.8\nshow\nwait 0.8333\nshow\n";
-    var output = Run (script, "level_stars_15 int 1\n");
+    var output = Run (Fight (20, true), Unlocked);
     Assert.Contains ("[sound] sound_hit", output);
-    var stats = Sections (output, "show").First (s => s.Contains ("win_next_bg"));
-    Assert.Contains ("win_star2 texture - ", stats);
+    Assert.Contains ("win_star2 texture - ", Stats (output));
   }
 
   [Fact]

@@ -3,8 +3,6 @@ using static Player;
 
 public class WorldTests
 {
-  // From the start cell: one cell right and one up, off the lines of a bomb left on the start cell.
-  static readonly string Hide = Walk (1, 0, 1) + Walk (0, 1, 1);
 
   [Fact]
   public void Level_start_spawns_the_character_then_ready_go_then_the_hud ()
