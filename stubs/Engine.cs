@@ -75,11 +75,7 @@ namespace UnityEngine
       Time.deltaTime = Time.timeScale / 30f;
       time += Time.deltaTime;
       Time.time = (float)time;
-      var behaviours = new List<MonoBehaviour> ();
-      foreach (var go in objects.ToArray ())
-        if (go.activeInHierarchy)
-          foreach (var c in go.components.ToArray ())
-            if (c is MonoBehaviour mb) behaviours.Add (mb);
+      var behaviours = Live<MonoBehaviour> ();
       foreach (var mb in behaviours)
         if (!mb.started && mb.enabled && !mb.destroyed) { mb.started = true; Call (mb, "Start"); }
       input?.Invoke ();
@@ -95,6 +91,16 @@ namespace UnityEngine
       destroyQueue.Clear ();
       Input.Clear ();
       if (pendingLevel >= 0) { int n = pendingLevel; pendingLevel = -1; Load (n); }
+    }
+
+    // The components of type T on the active objects of the scene, in load order.
+    internal static List<T> Live<T> () where T : Component
+    {
+      var all = new List<T> ();
+      foreach (var go in objects)
+        if (go.activeInHierarchy)
+          foreach (var c in go.components) if (c is T t) all.Add (t);
+      return all;
     }
 
     internal static void DestroyNow (Object o)

@@ -29,12 +29,7 @@ namespace UnityEngine
 
     public static Object[] FindObjectsOfType (Type type)
     {
-      var found = new List<Object> ();
-      foreach (var go in Engine.objects.ToArray ())
-        if (go.activeInHierarchy)
-          foreach (var c in go.components)
-            if (type.IsInstanceOfType (c)) found.Add (c);
-      return found.ToArray ();
+      return Engine.Live<Component> ().FindAll (c => type.IsInstanceOfType (c)).ToArray ();
     }
 
     public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)

@@ -72,16 +72,7 @@ namespace UnityEngine
     internal static bool Ignored (Collider a, Collider b) { return ignored.Contains ((a, b)); }
     internal static void Reset () { ignored.Clear (); touching.Clear (); }
 
-    internal static List<T> Live<T> () where T : Component
-    {
-      var all = new List<T> ();
-      foreach (var go in Engine.objects.ToArray ())
-        if (go.activeInHierarchy)
-          foreach (var c in go.components) if (c is T t) all.Add (t);
-      return all;
-    }
-
-    internal static List<Collider> Colliders () { return Live<Collider> ().FindAll (c => c.enabled); }
+    internal static List<Collider> Colliders () { return Engine.Live<Collider> ().FindAll (c => c.enabled); }
 
     internal static bool Overlap (Collider a, Vector3 offset, Collider b)
     {
@@ -91,7 +82,7 @@ namespace UnityEngine
 
     internal static void Step ()
     {
-      foreach (var rb in Live<Rigidbody> ()) {
+      foreach (var rb in Engine.Live<Rigidbody> ()) {
         if (rb.isKinematic) continue;
         if (rb.useGravity) rb.velocity = rb.velocity + new Vector3 (0, -9.81f, 0) * Time.deltaTime;
         var move = rb.velocity * Time.deltaTime;
@@ -101,7 +92,7 @@ namespace UnityEngine
           Triggers (rb.collider);
         }
       }
-      foreach (var e in Live<ParticleEmitter> ())
+      foreach (var e in Engine.Live<ParticleEmitter> ())
         if (e.enabled && e.emit && e.GetComponent<WorldParticleCollider> () != null) Particles (e);
     }
 

@@ -3,7 +3,6 @@ using static Player;
 
 public class WorldTests
 {
-
   [Fact]
   public void Level_start_spawns_the_character_then_ready_go_then_the_hud ()
   {
