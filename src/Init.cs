@@ -79,9 +79,9 @@ public class Init : MonoBehaviour {
   }
 
   /// <summary>
-  /// yArray[j][i]: row j along z, column i along x, cells 10 units apart from the lowest x and z
-  /// that the level's objects stand on. A cell holds the object standing on it, boxes last, or its
-  /// centre when it is free.
+  /// yArray[j][i]: row j toward -z from the highest z, column i along x from the lowest x, cells
+  /// 10 units apart, that the level's objects stand on. A cell holds the object standing on it,
+  /// boxes last, or its centre when it is free.
   /// </summary>
   void build_grid ()
   {
@@ -100,21 +100,21 @@ public class Init : MonoBehaviour {
       min = new Vector3(Mathf.Min (min.x, pos.x), 0, Mathf.Min (min.z, pos.z));
       max = new Vector3(Mathf.Max (max.x, pos.x), 0, Mathf.Max (max.z, pos.z));
     }
-    cell_origin = min;
+    cell_origin = new Vector3(min.x, 0, max.z);
 
     yArray = new ArrayList();
     for (int j = 0; j <= Mathf.RoundToInt ((max.z - min.z) / 10); j++)
     {
       ArrayList row = new ArrayList();
       for (int i = 0; i <= Mathf.RoundToInt ((max.x - min.x) / 10); i++)
-        row.Add (new Vector3(min.x + 10 * i, 0, min.z + 10 * j));
+        row.Add (new Vector3(min.x + 10 * i, 0, max.z - 10 * j));
       yArray.Add (row);
     }
 
     foreach (GameObject go in cells)
     {
       int i = cell_index (go.transform.position.x - min.x);
-      int j = cell_index (go.transform.position.z - min.z);
+      int j = cell_index (max.z - go.transform.position.z);
       (yArray[j] as ArrayList)[i] = go;
       BreakeableBox box = go.GetComponent(typeof(BreakeableBox)) as BreakeableBox;
       if (box != null)
@@ -153,7 +153,7 @@ public class Init : MonoBehaviour {
 
   BreakeableBox box_at (Vector3 pos)
   {
-    ArrayList row = yArray[cell_index (pos.z - cell_origin.z)] as ArrayList;
+    ArrayList row = yArray[cell_index (cell_origin.z - pos.z)] as ArrayList;
     GameObject go = row[cell_index (pos.x - cell_origin.x)] as GameObject;
     return go == null ? null : go.GetComponent(typeof(BreakeableBox)) as BreakeableBox;
   }

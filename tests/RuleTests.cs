@@ -19,26 +19,26 @@ public class RuleTests
   [Fact]
   public void An_enemy_near_the_player_attacks_it_and_goes_back_to_its_start ()
   {
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + Walk (0, 1, 1.2f) + "wait 2.3\nshow\nwait 0.2\nshow");
+    // The dragon comes down the column beside the player's cell.
+    var output = Run (Level (1) + Hide + "wait 24.8\nshow\nwait 0.3\nshow");
     var shows = Sections (output, "show");
     Assert.Contains ("[sound] sound_hit", output);
     Assert.Contains ("lifes_number_1 texture yellow_font_2", shows[0]);
     Assert.Contains ("Cow [Player] (150.0, 0.0, 150.0)", shows[0]);
-    Assert.Matches (@"wolf \[enemies\] \((175|176)\.\d, 0\.0, 190\.0\)", shows[0]);
-    Assert.Matches (@"wolf \[enemies\] \((189|190|191)\.\d, 0\.0, 190\.0\)", shows[1]);
+    Assert.Matches (@"dragon \[enemies\] \(170\.0, 0\.0, 16\d\.\d\)", shows[0]);
+    Assert.Matches (@"dragon \[enemies\] \(230\.0, 0\.0, 16\d\.\d\)", shows[1]);
   }
 
   [Fact]
   public void An_enemy_walking_at_a_bomb_turns_back ()
   {
-    var script = Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + Walk (0, 1, 1.9f) + Fire + Walk (0, -1, 1.9f);
-    for (int k = 0; k < 12; k++) script += "wait 0.2\nshow\n";
-    var output = Run (script);
-    Assert.Contains ("bomb(Clone) [bombs] (170.0, 0.8, 190.0)", output);
-    var wolf = Sections (output, "show").Select (s => float.Parse (System.Text.RegularExpressions.Regex.Match (s, @"wolf \[enemies\] \((\S+),").Groups[1].Value,
+    // The dragon comes down the bomb's column and goes back up from the cell above it.
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 22.5\n" + Fire + Walk (-1, 0, 1) + "show\n" + Walk (0, -1, 2) + "show\nwait 2");
+    Assert.Contains ("bomb(Clone) [bombs] (170.0, 0.8, 170.0)", output);
+    var dragon = Sections (output, "show").Select (s => float.Parse (System.Text.RegularExpressions.Regex.Match (s, @"dragon \[enemies\] \(170\.0, 0\.0, (\S+)\)").Groups[1].Value,
         System.Globalization.CultureInfo.InvariantCulture)).ToList ();
-    Assert.InRange (wolf.Min (), 177.5f, 182);
-    Assert.True (wolf.Last () > wolf.Min () + 5);
+    Assert.InRange (dragon[0], 177.5f, 182);
+    Assert.True (dragon[1] > dragon[0] + 5);
     Assert.DoesNotContain ("[sound] sound_enemy_die", output);
   }
 

@@ -79,19 +79,22 @@ public class WorldTests
   }
 
   [Fact]
-  public void Enemies_die_in_a_blast_for_their_score_and_the_last_shows_the_hidden_power_up ()
+  public void Enemies_walk_the_grid_die_in_a_blast_for_their_score_and_the_last_shows_the_hidden_power_up ()
   {
-    var bomb = Fire + Walk (-1, 0, 1) + Walk (0, -1, 1) + "wait 3.3\nshow Floor\n" + Walk (0, 1, 1) + Walk (1, 0, 1);
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + bomb + bomb + "show", "current_expansion float 2\n");
+    // Each bomb, two cells below the top corridor, catches an enemy walking along it.
+    var bomb = Fire + Walk (-1, 0, 1) + Walk (0, -1, 2) + "show\nwait 3.3\nshow Floor\n";
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 7.4\n" + bomb + Walk (0, 1, 2) + Walk (1, 0, 1) + "wait 2.2\n" + bomb + "show",
+        "current_expansion float 2\n");
+    var shows = Sections (output, "show");
+    Assert.Matches (@"dragon \[enemies\] \(230\.0, 0\.0, 1[56]\d\.\d\)", shows[0]);
     var floors = Sections (output, "show Floor");
     Assert.Contains ("score=1750", floors[0]);
     Assert.Contains ("num_enemies=1", floors[0]);
     Assert.Contains ("score=3750", floors[1]);
     Assert.Contains ("num_enemies=0", floors[1]);
-    var show = Sections (output, "show")[0];
-    Assert.DoesNotContain ("[enemies]", show);
-    Assert.Contains ("box [straw] (150.0, 0.0, 160.0)", show);
-    Assert.Contains ("power_up [rollerskate] (150.0, 0.0, 160.0)", show);
+    Assert.DoesNotContain ("[enemies]", shows[2]);
+    Assert.Contains ("box [straw] (150.0, 0.0, 160.0)", shows[2]);
+    Assert.Contains ("power_up [rollerskate] (150.0, 0.0, 160.0)", shows[2]);
   }
 
   [Fact]
