@@ -107,8 +107,7 @@ static class Scenes
     Gui ("grey_background", null);
   }
 
-  // The joystick and the HUD of the world and boss levels; the resume button comes before the pause
-  // button, as their Escape handlers are ordered in the scene.
+  // The joystick and the HUD of the world and boss levels.
   static void Hud (bool world)
   {
     Obj ("Single Joystick").AddComponent<Joystick> ().btnShootStyle = new GUIStyle ();

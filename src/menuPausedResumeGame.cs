@@ -5,7 +5,7 @@ using UnityScript.Lang;
 using System.Runtime.CompilerServices;
 
 /// <summary>
-/// Resume button on the pause overlay; Escape resumes only while the overlay is shown.
+/// Resume button on the pause overlay; Escape is left to menuPauseGame's toggle.
 /// </summary>
 [Serializable]
 public class menuPausedResumeGame : MonoBehaviour
@@ -13,11 +13,5 @@ public class menuPausedResumeGame : MonoBehaviour
     public virtual void OnMouseUp()
     {
         menuPauseGame.PauseGame(false);
-    }
-
-    public virtual void Update()
-    {
-        if ((Input.GetKeyUp(KeyCode.Escape) && guiTexture != null) && guiTexture.enabled)
-            OnMouseUp();
     }
 }

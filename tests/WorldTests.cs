@@ -150,7 +150,8 @@ public class WorldTests
   [Fact]
   public void Pause_and_resume_by_button_or_escape_and_quit_to_level_selection ()
   {
-    var output = Run (Level (1) + "key escape\nwait 1\nshow\nclick paused_resume_button\nwait 1\nshow\nclick pause_game\nclick paused_quit_button\nwait 0.1\nshow");
+    var output = Run (Level (1) + "key escape\nwait 1\nshow\nkey escape\nwait 1\nshow\nclick pause_game\nclick paused_resume_button\nwait 1\nshow\n"
+        + "click pause_game\nclick paused_quit_button\nwait 0.1\nshow");
     var shows = Sections (output, "show");
     Assert.Contains ("paused_BG texture", shows[0]);
     Assert.Contains ("pause_game texture pause_icon_on", shows[0]);
@@ -158,7 +159,9 @@ public class WorldTests
     Assert.DoesNotContain ("paused_BG", shows[1]);
     Assert.Contains ("pause_game texture pause_icon_off", shows[1]);
     Assert.Contains ("scene 1, time 3.33", shows[1]);
-    Assert.Contains ("scene 0", shows[2]);
-    Assert.Contains ("level_1 texture", shows[2]);
+    Assert.DoesNotContain ("paused_BG", shows[2]);
+    Assert.Contains ("scene 1, time 4.37", shows[2]);
+    Assert.Contains ("scene 0", shows[3]);
+    Assert.Contains ("level_1 texture", shows[3]);
   }
 }
