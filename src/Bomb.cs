@@ -154,7 +154,7 @@ public class Bomb : MonoBehaviour
                     }
                 }
             }
-            else
+            else if (exploding == 0)
             {
                 // Until it explodes the bomb pulses by 0.007 per frame, reversing below 0.79 and
                 // above 1.1.

@@ -154,7 +154,7 @@ public class Boss : MonoBehaviour
 
         audio.clip = sound_zombie_die;
         audio.Stop();
-        audio.Play();
+        if (GlobalConfig.sound) audio.Play();
         if (life <= 0)
         {
             dmgTime = 0;

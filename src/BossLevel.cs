@@ -85,7 +85,7 @@ public class BossLevel : MonoBehaviour {
     player_sound_source.clip = Resources.Load ("sound_ready_steady_go") as AudioClip;
     // Stop before Play restarts the clip from its beginning even if it is already playing.
     player_sound_source.Stop ();
-    player_sound_source.Play ();
+    if (GlobalConfig.sound) player_sound_source.Play ();
     Init.show_hide_ready_gui(true);
     // The "ready" image shows for 1.6 s, then "go" for 0.5 s.
     yield return new WaitForSeconds (1.6f);

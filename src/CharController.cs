@@ -257,8 +257,7 @@ public class CharController : MonoBehaviour {
 			if(bomb_pos.x != 0){// if bomb_pos.x = 0 then we didn't find any place to put the bomb, or that position is already in use
 				bomb_pos.y =.755044f; // this is how we control the height of the y position for the bombs
 				
-				if(GlobalConfig.sound)
-					this.animation.Play("attack");
+				this.animation.Play("attack");
 				
 				/*
 				 * Instanciating a new bomb and adding some scripts

@@ -113,7 +113,7 @@ public class Enemy : MonoBehaviour
                 nextPos = go.transform.position;
             } else 
 			if(type == "ghost") {
-				if(go.layer.Equals("breakeable_boxes") || go.tag == "cubes" || go.tag == "straw" || go.tag == "rock" || go.tag == "pumpkin") {
+				if(go.layer == LayerMask.NameToLayer("breakeable_boxes") || go.tag == "cubes" || go.tag == "straw" || go.tag == "rock" || go.tag == "pumpkin") {
 					// El go es un prefab de tipo building (es la pared):
 					nextPos = go.transform.position;
 				}
@@ -280,6 +280,7 @@ public class Enemy : MonoBehaviour
             nextPos.y = gameObject.transform.position.y;
             //seterar x, y:
             Vector2 ij = (Vector2) ijs [val];
+            lastDirectionChoice = ij.x < xi ? "r" : ij.x > xi ? "l" : ij.y < yj ? "d" : "u";
             xi = (uint)ij.x;
             yj = (uint)ij.y;
         } else {

@@ -60,7 +60,7 @@ public class GravityBomb : MonoBehaviour {
 
     audio.clip = sound_explosion;
     audio.Stop ();
-    audio.Play ();
+    if (GlobalConfig.sound) audio.Play ();
     timeTrigger = Time.time;
   }
 }

@@ -35,7 +35,7 @@ public class PumpkinBomb : MonoBehaviour {
 		(gameObject.GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter).enabled = true;		
 		audio.clip = sound_explosion;
 		audio.Stop();
-		audio.Play();
+		if (GlobalConfig.sound) audio.Play();
 		timeTrigger = Time.time;
 		// Only a hit on the player hurts them.
 		if (other.gameObject.tag == "Player") (c.GetComponent(typeof(CharController)) as CharController).StartCoroutine((c.GetComponent(typeof(CharController)) as CharController).BossAttacked());

@@ -163,6 +163,13 @@ namespace UnityEngine
     public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
   }
 
+  // Layer names by number: Unity's built-in layers; the scenes here put nothing on a layer of the project's own.
+  public struct LayerMask
+  {
+    static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+    public static int NameToLayer (string layerName) { return Array.IndexOf (names, layerName); }
+  }
+
   public class Component : Object
   {
     public GameObject gameObject { get; internal set; }

@@ -110,5 +110,9 @@ public class MenuTests
     Assert.Contains ("> click game_sound\n[sound] music", output);
     Assert.Contains ("[sound] sound_bomb_drop", output);
     Assert.Contains ("sound=True", output);
+    // Off, the boss level is silent too: its ready-go, the pumpkins, the bombs thrown and the boss hit.
+    var boss = Run ("click sound_on_off\n" + ToBoss + "wait 4\n" + Fire + "wait 1\n" + Fire + "wait 2\nshow", Unlocked);
+    Assert.Contains ("boss_life_33 texture mini_bar_red", boss);
+    Assert.DoesNotContain ("[sound]", boss.Substring (boss.IndexOf ("[scene] 4 loaded")));
   }
 }

@@ -10,7 +10,8 @@ public class RuleTests
   [Fact]
   public void The_hud_shows_minutes_seconds_and_seven_score_digits ()
   {
-    var show = Sections (Run (Level (1) + PickPowerUp + "wait 70\nshow"), "show")[0];
+    // A cell right of the power-up's, the player keeps a life through the 70 s.
+    var show = Sections (Run (Level (1) + PickPowerUp + Walk (1, 0, 1) + "wait 70\nshow"), "show")[0];
     foreach (var digit in new[] { "timer_min_1 texture yellow_font_0", "timer_min_2 texture yellow_font_1", "timer_sec_1 texture yellow_font_1", "timer_sec_2 texture yellow_font_5",
         "score_number_3 texture yellow_font_0", "score_number_4 texture yellow_font_1", "score_number_5 texture yellow_font_2", "score_number_6 texture yellow_font_5", "score_number_7 texture yellow_font_0" })
       Assert.Contains (digit, show);
@@ -20,20 +21,20 @@ public class RuleTests
   public void An_enemy_near_the_player_attacks_it_and_goes_back_to_its_start ()
   {
     // The dragon comes down the column beside the player's cell.
-    var output = Run (Level (1) + Hide + "wait 24.8\nshow\nwait 0.3\nshow");
+    var output = Run (Level (1) + Hide + "wait 10.3667\nshow\nwait 0.3\nshow");
     var shows = Sections (output, "show");
     Assert.Contains ("[sound] sound_hit", output);
     Assert.Contains ("lifes_number_1 texture yellow_font_2", shows[0]);
     Assert.Contains ("Cow [Player] (150.0, 0.0, 150.0)", shows[0]);
     Assert.Matches (@"dragon \[enemies\] \(170\.0, 0\.0, 16\d\.\d\)", shows[0]);
-    Assert.Matches (@"dragon \[enemies\] \(230\.0, 0\.0, 16\d\.\d\)", shows[1]);
+    Assert.Contains ("dragon [enemies] (230.0, 0.0, 170.0)", shows[1]);
   }
 
   [Fact]
   public void An_enemy_walking_at_a_bomb_turns_back ()
   {
     // The dragon comes down the bomb's column and goes back up from the cell above it.
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 22.5\n" + Fire + Walk (-1, 0, 1) + "show\n" + Walk (0, -1, 2) + "show\nwait 2");
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 8.2333\n" + Fire + Walk (-1, 0, 1) + "show\n" + Walk (0, -1, 2) + "show\nwait 2");
     Assert.Contains ("bomb(Clone) [bombs] (170.0, 0.8, 170.0)", output);
     var dragon = Sections (output, "show").Select (s => float.Parse (System.Text.RegularExpressions.Regex.Match (s, @"dragon \[enemies\] \(170\.0, 0\.0, (\S+)\)").Groups[1].Value,
         System.Globalization.CultureInfo.InvariantCulture)).ToList ();

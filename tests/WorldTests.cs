@@ -81,14 +81,15 @@ public class WorldTests
   [Fact]
   public void Enemies_walk_the_grid_die_in_a_blast_for_their_score_and_the_last_shows_the_hidden_power_up ()
   {
-    // Each bomb, two cells below the top corridor, catches an enemy walking along it.
+    // Each bomb, two cells below the top corridor, catches an enemy walking along it: the dragon, up from
+    // its row, then the wolf.
     var bomb = Fire + Walk (-1, 0, 1) + Walk (0, -1, 2) + "show\nwait 3.3\nshow Floor\n";
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 7.4\n" + bomb + Walk (0, 1, 2) + Walk (1, 0, 1) + "wait 2.2\n" + bomb + "show",
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 3.3667\n" + bomb + Walk (0, 1, 2) + Walk (1, 0, 1) + "wait 2.2\n" + bomb + "show",
         "current_expansion float 2\n");
     var shows = Sections (output, "show");
-    Assert.Matches (@"dragon \[enemies\] \(230\.0, 0\.0, 1[56]\d\.\d\)", shows[0]);
+    Assert.Matches (@"dragon \[enemies\] \(18\d\.\d, 0\.0, 190\.0\)", shows[0]);
     var floors = Sections (output, "show Floor");
-    Assert.Contains ("score=1750", floors[0]);
+    Assert.Contains ("score=2250", floors[0]);
     Assert.Contains ("num_enemies=1", floors[0]);
     Assert.Contains ("score=3750", floors[1]);
     Assert.Contains ("num_enemies=0", floors[1]);
@@ -128,8 +129,8 @@ public class WorldTests
   }
 
   // Breaks the box over the power-up and picks it, then the box over the exit, and walks in.
-  public static readonly string ToTheExit = Fire + Hide + "wait 3.3\n" + Walk (-1, 0, 1) + "wait 1\n" + Walk (1, 0, 1, 1.35f) + Walk (0, -1, 1, 1.35f)
-      + Fire + Walk (0, 1, 1, 1.35f) + Walk (1, 0, 1, 1.35f) + "wait 3.5\n" + Walk (0, -1, 1, 1.35f);
+  public static readonly string ToTheExit = Fire + Hide + "wait 2.8\n" + Walk (-1, 0, 1) + Walk (1, 0, 1, 1.35f) + Walk (0, -1, 1, 1.35f)
+      + Fire + Walk (0, 1, 1, 1.35f) + Walk (1, 0, 1, 1.35f) + "wait 2.7\n" + Walk (0, -1, 1, 1.35f);
 
   [Fact]
   public void The_exit_gives_stars_shows_the_stats_and_leads_to_the_next_level ()
@@ -141,7 +142,7 @@ public class WorldTests
     Assert.Contains ("win_star2 texture star_rank", show);
     Assert.Contains ("win_star3 texture star_rank", show);
     Assert.Contains ("win_second1 texture numbers_level_font_1 ", show);
-    Assert.Contains ("win_second2 texture numbers_level_font_3 ", show);
+    Assert.Contains ("win_second2 texture numbers_level_font_0 ", show);
     Assert.Contains ("level_stars_1 = 3", output);
     Assert.Contains ("> click win_next_button\n[sound] sound_click_option\n[scene] 1 loaded", output);
     Assert.Contains ("current_level=2 current_world=1", output);
