@@ -374,10 +374,13 @@ public class Enemy : MonoBehaviour
                     }
                 }
                 // Obtener la nueva posición a la que debe entrar el enemigo:
+                bool allsides = lastDirectionChoice == string.Empty;
                 destiny = get_new_destiny();
-                // With no open neighbour a frame passes before the next pick.
+                // This continue skips the yield at the bottom, so the next pick happens in the
+                // same frame, unless every side was tried (no direction was set): a walled-in
+                // enemy waits a frame.
                 if (destiny.x == 0) {
-                    yield return null;
+                    if (allsides) yield return null;
                     continue;
                 }
                 lastDirectionTime = Time.time;

@@ -24,8 +24,9 @@ static class Player
     host.StandardInput.Write (commands + "\nprefs\n");
     host.StandardInput.Close ();
     var reading = host.StandardOutput.ReadToEndAsync ();
-    if (!host.WaitForExit (60000)) host.Kill ();
-    Assert.True (reading.Wait (1000), "the game froze");
+    var frozen = !host.WaitForExit (60000);
+    if (frozen) host.Kill ();
+    Assert.False (frozen, "the game froze");
     var output = reading.Result;
     File.Delete (file);
     return output;

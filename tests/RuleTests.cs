@@ -10,8 +10,8 @@ public class RuleTests
   [Fact]
   public void The_hud_shows_minutes_seconds_and_seven_score_digits ()
   {
-    // A cell right of the power-up's, the player keeps a life through the 70 s.
-    var show = Sections (Run (Level (1) + PickPowerUp + Walk (1, 0, 1) + "wait 70\nshow"), "show")[0];
+    // Back on the start cell, below the power-up's, the player keeps a life through the 70 s.
+    var show = Sections (Run (Level (1) + PickPowerUp + Walk (0, -1, 1) + "wait 70\nshow"), "show")[0];
     foreach (var digit in new[] { "timer_min_1 texture yellow_font_0", "timer_min_2 texture yellow_font_1", "timer_sec_1 texture yellow_font_1", "timer_sec_2 texture yellow_font_5",
         "score_number_3 texture yellow_font_0", "score_number_4 texture yellow_font_1", "score_number_5 texture yellow_font_2", "score_number_6 texture yellow_font_5", "score_number_7 texture yellow_font_0" })
       Assert.Contains (digit, show);
@@ -21,7 +21,7 @@ public class RuleTests
   public void An_enemy_near_the_player_attacks_it_and_goes_back_to_its_start ()
   {
     // The dragon comes down the column beside the player's cell.
-    var output = Run (Level (1) + Hide + "wait 10.3667\nshow\nwait 0.3\nshow");
+    var output = Run (Level (1) + Hide + "wait 48.2667\nshow\nwait 0.3\nshow");
     var shows = Sections (output, "show");
     Assert.Contains ("[sound] sound_hit", output);
     Assert.Contains ("lifes_number_1 texture yellow_font_2", shows[0]);
@@ -31,16 +31,24 @@ public class RuleTests
   }
 
   [Fact]
-  public void An_enemy_walking_at_a_bomb_turns_back ()
+  public void An_enemy_walking_at_a_bomb_turns_back_and_one_walled_in_waits_for_the_blast ()
   {
     // The dragon comes down the bomb's column and goes back up from the cell above it.
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 8.2333\n" + Fire + Walk (-1, 0, 1) + "show\n" + Walk (0, -1, 2) + "show\nwait 2");
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 46.1\n" + Fire + Walk (-1, 0, 1) + "show\n" + Walk (0, -1, 2) + "show\nwait 2");
     Assert.Contains ("bomb(Clone) [bombs] (170.0, 0.8, 170.0)", output);
     var dragon = Sections (output, "show").Select (s => float.Parse (System.Text.RegularExpressions.Regex.Match (s, @"dragon \[enemies\] \(170\.0, 0\.0, (\S+)\)").Groups[1].Value,
         System.Globalization.CultureInfo.InvariantCulture)).ToList ();
     Assert.InRange (dragon[0], 177.5f, 182);
     Assert.True (dragon[1] > dragon[0] + 5);
     Assert.DoesNotContain ("[sound] sound_enemy_die", output);
+
+    // A bomb laid at the top of the dead end under the top corridor walls in the wolf walking down
+    // it, and the wolf waits there until the blast kills it.
+    output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 15\n" + Walk (0, 1, 2.3f) + Walk (1, 0, 1.7f) + Fire + "wait 1.5\nshow\nwait 2\nshow Floor");
+    Assert.Contains ("wolf [enemies] (190.0, 0.0, 180.0)", Sections (output, "show")[0]);
+    Assert.Contains ("bomb(Clone) [bombs] (190.0, 0.8, 190.0)", Sections (output, "show")[0]);
+    Assert.Contains ("score=1500", output);
+    Assert.Contains ("num_enemies=1", output);
   }
 
   [Fact]

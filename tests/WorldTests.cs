@@ -84,7 +84,7 @@ public class WorldTests
     // Each bomb, two cells below the top corridor, catches an enemy walking along it: the dragon, up from
     // its row, then the wolf.
     var bomb = Fire + Walk (-1, 0, 1) + Walk (0, -1, 2) + "show\nwait 3.3\nshow Floor\n";
-    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 3.3667\n" + bomb + Walk (0, 1, 2) + Walk (1, 0, 1) + "wait 2.2\n" + bomb + "show",
+    var output = Run (Level (1) + Hide + Walk (0, 1, 1) + Walk (1, 0, 1) + "wait 5.8\n" + bomb + Walk (0, 1, 2) + Walk (1, 0, 1) + "wait 3.7\n" + bomb + "show",
         "current_expansion float 2\n");
     var shows = Sections (output, "show");
     Assert.Matches (@"dragon \[enemies\] \(18\d\.\d, 0\.0, 190\.0\)", shows[0]);
