@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Bomb that pulses, then fires four particle jets whose reach grows with the current expansion

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -171,7 +170,7 @@ public class Boss : MonoBehaviour
             while (i > 0)
             {
                 i--;
-                var bar = GameObject.Find(RuntimeServices.op_Addition("boss_life_", (33 - i))) as GameObject;
+                var bar = GameObject.Find("boss_life_" + (33 - i)) as GameObject;
                 if (!bar) continue;
                 var component = bar.GetComponent(typeof(GUITexture)) as GUITexture;
                 if (component) component.texture = mini_bar_red;

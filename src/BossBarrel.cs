@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Barrel takes 6 particle hits; each one flashes it, and the last fades it out and adds score.

@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Pause toggle button; Escape only toggles while this button's texture is visible.

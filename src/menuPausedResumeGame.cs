@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Resume button on the pause overlay; Escape is left to menuPauseGame's toggle.

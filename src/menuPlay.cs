@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Play button on the main menu; hovering highlights it and hides the credits and games panels.

@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// One per character box; charName must match both the 3D model object and the "select"/"box_" GUI
@@ -31,13 +28,13 @@ public class menuSelectChar : MonoBehaviour
             if(item == charName)
             {
                 // Hovering a box previews that character as if it were selected.
-                GameObject.Find(RuntimeServices.op_Addition("select", item)).guiTexture.texture = Resources.Load(RuntimeServices.op_Addition(item, "_name_on")) as Texture;
-                GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("box_", item), "_selection")).guiTexture.texture = Resources.Load("box_char_selection_active") as Texture;
+                GameObject.Find("select" + item).guiTexture.texture = Resources.Load(item + "_name_on") as Texture;
+                GameObject.Find("box_" + item + "_selection").guiTexture.texture = Resources.Load("box_char_selection_active") as Texture;
             }
             else
             {
-                GameObject.Find(RuntimeServices.op_Addition("select", item)).guiTexture.texture = Resources.Load(RuntimeServices.op_Addition(item, "_name_off")) as Texture;
-                GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("box_", item), "_selection")).guiTexture.texture = Resources.Load("box_char_selection") as Texture;
+                GameObject.Find("select" + item).guiTexture.texture = Resources.Load(item + "_name_off") as Texture;
+                GameObject.Find("box_" + item + "_selection").guiTexture.texture = Resources.Load("box_char_selection") as Texture;
             }
         }
     }
@@ -59,14 +56,14 @@ public class menuSelectChar : MonoBehaviour
         {
             if(item == GlobalConfig.charSelected)
             {
-                GameObject.Find(RuntimeServices.op_Addition("select", item)).guiTexture.texture = Resources.Load(RuntimeServices.op_Addition(item, "_name_on")) as Texture;
-                GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("box_", item), "_selection")).guiTexture.texture = Resources.Load("box_char_selection_active") as Texture;
+                GameObject.Find("select" + item).guiTexture.texture = Resources.Load(item + "_name_on") as Texture;
+                GameObject.Find("box_" + item + "_selection").guiTexture.texture = Resources.Load("box_char_selection_active") as Texture;
 
             }
             else
             {
-                GameObject.Find(RuntimeServices.op_Addition("select", item)).guiTexture.texture = Resources.Load(RuntimeServices.op_Addition(item, "_name_off")) as Texture;
-                GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("box_", item), "_selection")).guiTexture.texture = Resources.Load("box_char_selection") as Texture;
+                GameObject.Find("select" + item).guiTexture.texture = Resources.Load(item + "_name_off") as Texture;
+                GameObject.Find("box_" + item + "_selection").guiTexture.texture = Resources.Load("box_char_selection") as Texture;
             }
         }
     }

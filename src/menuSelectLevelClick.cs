@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Level button or star icon; unlocked once this level or the one before it has stars.
@@ -19,8 +16,8 @@ public class menuSelectLevelClick : MonoBehaviour
 	    mygui = (GUITexture) ((gameObject.GetComponent(typeof(GUITexture))) as GUITexture);
 
 	    // A missing key reads as -1, so levels never played count as locked.
-	    int nstars = PlayerPrefs.GetInt(RuntimeServices.op_Addition("level_stars_", level), -1);
-	    int prev_nstars = PlayerPrefs.GetInt(RuntimeServices.op_Addition("level_stars_", level-1), -1);
+	    int nstars = PlayerPrefs.GetInt("level_stars_" + level, -1);
+	    int prev_nstars = PlayerPrefs.GetInt("level_stars_" + (level-1), -1);
 
 	    // Unlocked buttons become fully opaque; locked ones keep the dimmer alpha set in the
 	    // scene.
@@ -35,9 +32,8 @@ public class menuSelectLevelClick : MonoBehaviour
 	        // more stars.
 	        if (name.Substring(0, 5) == "star_")
 	        {
-	            int str = UnityBuiltins.parseInt(RuntimeServices.op_Addition(string.Empty, nstars));
-	            int str_number = UnityBuiltins.parseInt(name.Substring(name.Length-1, 1));
-	            if (str_number <= str)
+	            int star_number = int.Parse(name.Substring(name.Length-1, 1));
+	            if (star_number <= nstars)
 	                mygui.texture = Resources.Load("level_star_1") as Texture;
 	        }
 	    }
