@@ -31,7 +31,7 @@ public class Bomb : MonoBehaviour
             reactivated_collision = false;
         }
         
-        myCollider = (BoxCollider) ((gameObject.GetComponent(typeof(BoxCollider))) as BoxCollider);
+        myCollider = gameObject.GetComponent(typeof(BoxCollider)) as BoxCollider;
     }
     
     /// <summary>
@@ -43,7 +43,7 @@ public class Bomb : MonoBehaviour
         CharController charCtrl = owner.GetComponent("CharController") as CharController;
         charCtrl.destroy_bomb(gameObject);
         
-        UnityEngine.Object.DestroyObject((UnityEngine.Object) gameObject);
+        UnityEngine.Object.DestroyObject(gameObject);
     }
 
     public virtual void  Update()
@@ -93,13 +93,13 @@ public class Bomb : MonoBehaviour
                     {
                         Transform explosion = objectsComponent;
                         
-                        Transform InnerCore = explosion.FindChild("InnerCore") as Transform;
+                        Transform InnerCore = explosion.FindChild("InnerCore");
                         
                         if(InnerCore == null)
                             continue;
                         
-                        ParticleRenderer renderer = (ParticleRenderer) InnerCore.GetComponent(typeof(ParticleRenderer)) as ParticleRenderer;
-                        ParticleEmitter emitter = (ParticleEmitter) InnerCore.particleEmitter as ParticleEmitter;
+                        ParticleRenderer renderer = InnerCore.GetComponent(typeof(ParticleRenderer)) as ParticleRenderer;
+                        ParticleEmitter emitter = InnerCore.particleEmitter;
                         
                         // explosion1 is the center blast, which is switched off; jets 2 to 5 point
                         // along -x, -z, +z and +x.
@@ -205,7 +205,7 @@ public class Bomb : MonoBehaviour
         if (other == this)
             return;
 
-        ParticleEmitter otherEmitter = (ParticleEmitter) other.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+        ParticleEmitter otherEmitter = other.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
         otherEmitter.emit = false;
 
         isTriggered = 1;

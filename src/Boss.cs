@@ -79,7 +79,7 @@ public class Boss : MonoBehaviour
                         foreach (var component in GetComponentsInChildren(typeof(MeshRenderer)))
                         {
                             child = component as MeshRenderer;
-                            child.renderer.material.shader = Shader.Find("Unlit/Transparent Cutout") as Shader;
+                            child.renderer.material.shader = Shader.Find("Unlit/Transparent Cutout");
                         }
 
                         dmgTime = 0;
@@ -145,7 +145,7 @@ public class Boss : MonoBehaviour
         foreach (var component in componentsArray)
         {
             child = component as MeshRenderer;
-            child.renderer.material.shader = Shader.Find("Tinted Alpha Blend") as Shader;
+            child.renderer.material.shader = Shader.Find("Tinted Alpha Blend");
             var col = child.renderer.material.color;
             col.r = 1;
             child.renderer.material.color = col;
@@ -170,7 +170,7 @@ public class Boss : MonoBehaviour
             while (i > 0)
             {
                 i--;
-                var bar = GameObject.Find("boss_life_" + (33 - i)) as GameObject;
+                var bar = GameObject.Find("boss_life_" + (33 - i));
                 if (!bar) continue;
                 var component = bar.GetComponent(typeof(GUITexture)) as GUITexture;
                 if (component) component.texture = mini_bar_red;

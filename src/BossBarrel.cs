@@ -35,7 +35,7 @@ public class BossBarrel : MonoBehaviour
             {
                 // Restores the normal cutout shader and clears t so the destroy fade does not
                 // start.
-                renderer.material.shader = (Shader) Shader.Find("Unlit/Transparent Cutout") as Shader;
+                renderer.material.shader = Shader.Find("Unlit/Transparent Cutout");
                 damaged = false;
                 t = 0;
             }
@@ -55,7 +55,7 @@ public class BossBarrel : MonoBehaviour
         }
         else if (t > 0)
         {
-            renderer.material.shader = (Shader) Shader.Find("Tinted Alpha Blend") as Shader;
+            renderer.material.shader = Shader.Find("Tinted Alpha Blend");
             float deltaT = Time.time - t;
             
             // Fades out for 1.2 seconds after the last hit, then adds 250 points and removes the
@@ -80,7 +80,7 @@ public class BossBarrel : MonoBehaviour
         if (life > 0)
             life -= 1;
         
-        renderer.material.shader = (Shader) Shader.Find("Tinted Alpha Blend") as Shader;
+        renderer.material.shader = Shader.Find("Tinted Alpha Blend");
         t = Time.time;
 
         if (this.life <= 0)
@@ -97,7 +97,7 @@ public class BossBarrel : MonoBehaviour
             damaged = true;
         }
 
-        ParticleEmitter pe = (ParticleEmitter) other.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+        ParticleEmitter pe = other.GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
         // Disables the emitter that hit so one jet counts as a single hit.
         pe.enabled = false;
     }

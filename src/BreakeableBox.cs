@@ -71,7 +71,7 @@ public class BreakeableBox : MonoBehaviour {
     if (t == 0)
     {
       // Swapped to an alpha-blending shader so the colour fade becomes visible.
-      renderer.material.shader = Shader.Find("Tinted Alpha Blend") as Shader;
+      renderer.material.shader = Shader.Find("Tinted Alpha Blend");
 
       //turn off emitter
       ParticleEmitter emitter = (ParticleEmitter)other.GetComponent(typeof(ParticleEmitter));

@@ -454,7 +454,7 @@ public class Enemy : MonoBehaviour
 				// up by 0.5. For example 1.0 goes down to about 0.4 in 12 frames, then back to
 				// about 0.9, which gives a flicker.
 				if (d < 1.2f) {
-                    Component[] renderers = (Component[])gameObject.GetComponentsInChildren(typeof(Renderer));
+                    Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
 					foreach (Renderer r in renderers) {
                         if(r.gameObject.name == "Shadow"){ continue; }
                         if(r.material.color.a > 0.4f){
@@ -486,22 +486,22 @@ public class Enemy : MonoBehaviour
                 // Unknown types add no score.
                 switch (this.type) {
                     case "wolf":
-                        init.score = (uint)init.score + 1500;
+                        init.score += 1500;
                         break;
                     case "dragon":
-                        init.score = (uint)init.score + 2000;
+                        init.score += 2000;
                         break;
                     case "skeleton":
-                        init.score = (uint)init.score + 2500;
+                        init.score += 2500;
                         break;
                     case "zombie":
-                        init.score = (uint)init.score + 3000;
+                        init.score += 3000;
                         break;
                     case "mummy":
-                        init.score = (uint)init.score + 4000;
+                        init.score += 4000;
                         break;
                     case "ghost":
-                        init.score = (uint)init.score + 5000;
+                        init.score += 5000;
                         break;
                 }
 
@@ -542,7 +542,7 @@ public class Enemy : MonoBehaviour
         // Cambiar el material que tiene el prefab para que se haga transaparente
         Shader tintedAlphaMaterial = Shader.Find ("Tinted Alpha Blend");
 
-        Component[] renderers = (Component[])gameObject.GetComponentsInChildren(typeof(Renderer));
+        Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
         foreach (Renderer r in renderers) {
             // The shadow is hidden instead of faded, and the fade loop skips it too.
             if(r.gameObject.name == "Shadow"){

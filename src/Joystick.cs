@@ -250,7 +250,7 @@ public class Joystick : MonoBehaviour
         if (tId > -1 && padMoving)
         {
             GUI.color = new Color(1, 1, 1, 0.6f);
-            GUI.DrawTexture(stick_r, Resources.Load<Texture>(stick) as Texture, ScaleMode.ScaleToFit, true, ar);
+            GUI.DrawTexture(stick_r, Resources.Load<Texture>(stick), ScaleMode.ScaleToFit, true, ar);
             position = (stick_r.center - stickbg_r.center).normalized;
         }
     }

@@ -163,7 +163,7 @@ public virtual void OnLevelWasLoaded(){
 			// Alpha falls from 1 to 0 over the first second after Start; Lerp clamps it at 0 after
 			// that.
 			var color = GUI.color; color.a = Mathf.Lerp( 1,0, (Time.time-StartTime)); GUI.color = color;
-			GUI.DrawTexture( new Rect( 0,0, Screen.width,Screen.height ), theTexture as Texture, ScaleMode.StretchToFill, true); 
+			GUI.DrawTexture( new Rect( 0,0, Screen.width,Screen.height ), theTexture, ScaleMode.StretchToFill, true); 
 		}
 	 }
 

@@ -14,8 +14,8 @@ public class menuPauseGame : MonoBehaviour
 	{
 	    // A level floor carries either Init or BossLevel, so BossLevel is looked up only when Init
 	    // is missing.
-	    init = (Init) ((GameObject.Find("Floor").GetComponent(typeof(Init))) as Init);
-	    if (init == null) boss_level = (BossLevel)((GameObject.Find("Floor").GetComponent(typeof(BossLevel))) as BossLevel);
+	    init = GameObject.Find("Floor").GetComponent(typeof(Init)) as Init;
+	    if (init == null) boss_level = GameObject.Find("Floor").GetComponent(typeof(BossLevel)) as BossLevel;
 	}
 
 	public virtual void  Update()
@@ -43,7 +43,7 @@ public class menuPauseGame : MonoBehaviour
 	{
 	    GlobalConfig.pause = _pause;
 	    
-	    GUITexture pause_icon = (GUITexture) ((GameObject.Find("pause_game").GetComponent(typeof(GUITexture))) as GUITexture);
+	    GUITexture pause_icon = GameObject.Find("pause_game").GetComponent(typeof(GUITexture)) as GUITexture;
 	    Texture pause_texture = Resources.Load("pause_icon_on") as Texture;
 	    Texture play_texture = Resources.Load("pause_icon_off") as Texture;
 

@@ -9,7 +9,7 @@ public class menuPrevious : MonoBehaviour
 {
     public virtual void OnMouseUp()
     {
-        ((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+        (GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 
         GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
 

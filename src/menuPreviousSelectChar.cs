@@ -9,7 +9,7 @@ public class menuPreviousSelectChar : MonoBehaviour
 {
 	public virtual void OnMouseUp()
 	{
-		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 
 		// Hides the whole level screen before showing the character screen again.
 		Component[] _guiTextures = GameObject.Find("selectLevel").GetComponentsInChildren(typeof(GUITexture));

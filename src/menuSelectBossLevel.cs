@@ -17,7 +17,7 @@ public class menuSelectBossLevel : MonoBehaviour
 
 	public virtual void  OnMouseUp()
 	{
-		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 	    
 	    // Boss stage is world 4, level 17.
 	    menuLevelHighlight.StartWorldLevel(4u, 17u);

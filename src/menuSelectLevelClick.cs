@@ -13,7 +13,7 @@ public class menuSelectLevelClick : MonoBehaviour
 
 	public virtual void  Start()
 	{
-	    mygui = (GUITexture) ((gameObject.GetComponent(typeof(GUITexture))) as GUITexture);
+	    mygui = gameObject.GetComponent(typeof(GUITexture)) as GUITexture;
 
 	    // A missing key reads as -1, so levels never played count as locked.
 	    int nstars = PlayerPrefs.GetInt("level_stars_" + level, -1);
@@ -46,7 +46,7 @@ public class menuSelectLevelClick : MonoBehaviour
 	    if (mygui.guiTexture.color.a < 0.5f)
 	        return;
 
-		((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 	    
 	    menuLevelHighlight.StartWorldLevel((uint)world, (uint)level);
 	}

@@ -14,7 +14,7 @@ public class menuSelectionNext : MonoBehaviour
 
     public virtual void OnMouseUp()
     {
-        ((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+        (GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 
         DoFade(1.5f);
     }

@@ -19,7 +19,7 @@ public class menuSelectionNextBG : MonoBehaviour
 
     public virtual void OnMouseUp()
     {
-        ((menuGUI)((GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI))) as menuGUI)).sound_play("click");
+        (GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 
         // Clicking the background goes to the same screen as the Next button.
         menuSelectionNext.goToLevelSelection();
