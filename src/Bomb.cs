@@ -65,19 +65,15 @@ public class Bomb : MonoBehaviour
                     audio.Play();
 	            
                 Component[] objectsComponents = this.GetComponentsInChildren(typeof(Transform));
-                Init initComp = (Init) (GameObject.Find("Floor").GetComponent(typeof(Init)));
                 float expandRadius = Init.current_expansion * unit_expansion;
                 exploding = 1;
 	            
                 //disable bomb
                 Component[] components = gameObject.GetComponentsInChildren(typeof(MeshRenderer));
-                MeshRenderer component;
 
                 // Hides the bomb body and turns off its colliders so nothing hits the spent shell.
-                foreach(MeshRenderer _component in components)
+                foreach(MeshRenderer component in components)
                 {
-                    component = _component as MeshRenderer;
-                    
                     if (component.collider)
                         component.collider.enabled = false;
                     
@@ -91,9 +87,7 @@ public class Bomb : MonoBehaviour
                     // keeps Substring in range.
                     if (objectsComponent.name.Length >= 9 && objectsComponent.name.Substring(0, 9) == "explosion")
                     {
-                        Transform explosion = objectsComponent;
-                        
-                        Transform InnerCore = explosion.FindChild("InnerCore");
+                        Transform InnerCore = objectsComponent.FindChild("InnerCore");
                         
                         if(InnerCore == null)
                             continue;

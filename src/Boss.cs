@@ -43,7 +43,6 @@ public class Boss : MonoBehaviour
     {
         if (state == 0) return;
         float time;
-        MeshRenderer child = null;
 
         switch (state)
         {
@@ -76,9 +75,8 @@ public class Boss : MonoBehaviour
                     if (time > 1.1f)
                     {
                         // Remove transparency
-                        foreach (var component in GetComponentsInChildren(typeof(MeshRenderer)))
+                        foreach (MeshRenderer child in GetComponentsInChildren(typeof(MeshRenderer)))
                         {
-                            child = component as MeshRenderer;
                             child.renderer.material.shader = Shader.Find("Unlit/Transparent Cutout");
                         }
 
@@ -86,9 +84,8 @@ public class Boss : MonoBehaviour
                     }
                     else
                     {
-                        foreach (var component in GetComponentsInChildren(typeof(MeshRenderer)))
+                        foreach (MeshRenderer child in GetComponentsInChildren(typeof(MeshRenderer)))
                         {
-                            child = component as MeshRenderer;
                             // The alpha steps down by 0.05 per frame and jumps back to 1 below
                             // 0.3, which makes the flicker.
                             if (child.renderer.material.color.a < 0.3f)
@@ -115,11 +112,11 @@ public class Boss : MonoBehaviour
                 if (time < 1.2f)
                 {
                     // Get transparency
-                    foreach (var component in GetComponentsInChildren(typeof(MeshRenderer)))
+                    foreach (MeshRenderer child in GetComponentsInChildren(typeof(MeshRenderer)))
                     {
-                        var col = (component as MeshRenderer).renderer.material.color;
+                        var col = child.renderer.material.color;
                         col.a -= 0.05f;
-                        (component as MeshRenderer).renderer.material.color = col;
+                        child.renderer.material.color = col;
                     }
                 }
                 else
@@ -140,11 +137,9 @@ public class Boss : MonoBehaviour
         // life is a ushort, so on a hit at 0 it would wrap to 65535; the switch to state 2 stops
         // further hits from reaching zero.
         life--;
-        MeshRenderer child = null;
         Component[] componentsArray = GetComponentsInChildren(typeof(MeshRenderer));
-        foreach (var component in componentsArray)
+        foreach (MeshRenderer child in componentsArray)
         {
-            child = component as MeshRenderer;
             child.renderer.material.shader = Shader.Find("Tinted Alpha Blend");
             var col = child.renderer.material.color;
             col.r = 1;

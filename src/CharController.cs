@@ -103,11 +103,9 @@ public class CharController : MonoBehaviour {
 	public virtual void Update () {
 		if(!isControllable || GlobalConfig.pause) return;// don't move the character unless controllable
 		
-		float inputx = 0;
-		float inputz = 0;
-		inputx = joystick.position.x;
+		float inputx = joystick.position.x;
 		// Joystick y is negated to map screen up/down onto world z.
-		inputz = -joystick.position.y;
+		float inputz = -joystick.position.y;
 
 			
 		Vector3 movement=new Vector3(inputx,0,inputz) * walkSpeed;
@@ -120,8 +118,7 @@ public class CharController : MonoBehaviour {
 			this.myangle=movement;
 		
 		if(myangle!=Vector3.zero){
-			Quaternion q= Quaternion.LookRotation(myangle);
-			transform.rotation=q;
+			transform.rotation=Quaternion.LookRotation(myangle);
 		}
 		
 		if(inputx != 0 || inputz != 0){
@@ -160,9 +157,8 @@ public class CharController : MonoBehaviour {
 		}		
 		
 		// The character is pinned to y = 0 every frame, whatever Move did.
-		float wantedY = 0;
 		Vector3 position = transform.position;
-		position.y= wantedY;
+		position.y= 0;
 		transform.position = position;
 		
 		if(init)
@@ -175,26 +171,21 @@ public class CharController : MonoBehaviour {
 		// jumps up by 0.5, which makes the blink. For example, alpha goes from 1.0 down to about
 		// 0.4 over roughly 12 frames, then back to about 0.9. "Shadow" renderers are left alone.
 		if(isHitted){
-			Renderer thisRender = null;
 			Component[] renderComponents = this.gameObject.GetComponentsInChildren(typeof(Renderer));
 			
 			if ((Time.time - hitTime) < 1.30f) {
-				foreach( Component nd in renderComponents ) {
-					thisRender = nd as Renderer;
-					
+				foreach( Renderer thisRender in renderComponents ) {
 					if(thisRender.gameObject.name == "Shadow")
 						continue;
 					
 					if(thisRender.material.color.a > 0.4f){ // fading out the player
-						float newAlpha = thisRender.material.color.a - 0.05f;
 				        Color color = thisRender.material.color;
-				        color.a = newAlpha;
+				        color.a -= 0.05f;
 				        thisRender.material.color = color;
 					}
 					else{ // fading in the player
-						float newAlpha = thisRender.material.color.a + 0.50f;
 				        Color color = thisRender.material.color;
-				        color.a = newAlpha;
+				        color.a += 0.50f;
 				        thisRender.material.color = color;
 					}
 				}
@@ -202,15 +193,12 @@ public class CharController : MonoBehaviour {
 			}
 			else{ // flash terminated, opaque char
 				Shader shader = Shader.Find("Unlit/Transparent Cutout");
-				foreach( Component nd in renderComponents ) {
-					thisRender = nd as Renderer; 
-					
+				foreach( Renderer thisRender in renderComponents ) {
 					if(thisRender.gameObject.name == "Shadow")
 						continue;
 					
-					float newAlpha = 1f;
 			        Color color = thisRender.material.color;
-			        color.a = newAlpha;
+			        color.a = 1f;
 			        thisRender.material.color = color;
 					thisRender.material.shader = shader;
 				}
@@ -225,17 +213,15 @@ public class CharController : MonoBehaviour {
 	
 	
 	public virtual void  check_gravity_bombing () {
-		bool shooting = joystick.shooting;
-		
 		if(!GlobalConfig.pause){		
-			if (shooting) {	
+			if (joystick.shooting) {	
 				if(boss_level.bombs < BossLevel.current_bombs){
 					boss_level.bombs = (ushort) (boss_level.bombs + 1);
 					joystick.shooting = false;
 					this.animation.Play("attack");
 					// Boss-level bombs spawn 6 units up at the player's x,z. The per-level count
 					// is raised first, so the limit is checked against BossLevel.current_bombs.
-					GameObject exploder = Object.Instantiate(boss_level.charBombModel, new Vector3(this.transform.position.x, 6f, this.transform.position.z), Quaternion.identity) as GameObject;
+					Object.Instantiate(boss_level.charBombModel, new Vector3(this.transform.position.x, 6f, this.transform.position.z), Quaternion.identity);
 					boss_level.sound_play("attack");
 					this.animation.CrossFade("idle");
 				}
@@ -249,8 +235,7 @@ public class CharController : MonoBehaviour {
 		// Init.current_bombs.
 		if (!GlobalConfig.pause && joystick.shooting && init.get_owner_bombs_count(this.gameObject) < Init.current_bombs) {
 			joystick.shooting = false;
-			Vector3 bomb_pos;
-			bomb_pos = find_bomb_place(this.transform.position);
+			Vector3 bomb_pos = find_bomb_place(this.transform.position);
 			
 			// find_bomb_place returns the zero vector for "no place". The shooting flag has
 			// already been cleared above, so a press that finds no place is lost.
@@ -285,10 +270,8 @@ public class CharController : MonoBehaviour {
 		isHitted = true;
 		Shader shader = Shader.Find("Tinted Alpha Blend");
 		Component[] renderComponents = this.gameObject.GetComponentsInChildren(typeof(Renderer));
-		foreach( Component nd in renderComponents ) 
+		foreach( Renderer thisRender in renderComponents ) 
 		{
-			Renderer thisRender = nd as Renderer;
-			
 			thisRender.material.shader = shader;
 		}
 		hitTime = Time.time;
@@ -334,10 +317,8 @@ public class CharController : MonoBehaviour {
 		isHitted = true;
 		Shader shader = Shader.Find("Tinted Alpha Blend");
 		Component[] renderComponents = this.gameObject.GetComponentsInChildren(typeof(Renderer));
-		foreach( Component nd in renderComponents ) 
+		foreach( Renderer thisRender in renderComponents ) 
 		{
-			Renderer thisRender = nd as Renderer;
-			
 			thisRender.material.shader = shader;
 		}
 		hitTime = Time.time;

@@ -46,7 +46,6 @@ public class Enemy : MonoBehaviour
     {
         // IGNORAR COLISIONES CON CHARACTER Y ENEMIGOS
         GameObject[] others = GameObject.FindGameObjectsWithTag ("enemies");
-        ushort lobos = 0;
         Collider mc = characterController.collider;
         foreach (GameObject other in others) {
             if (other == gameObject) {
@@ -56,7 +55,6 @@ public class Enemy : MonoBehaviour
             // Enemies ignore each other's controllers so they never block one another in the
             // corridors.
             Physics.IgnoreCollision (mc, ec.collider);
-            lobos++;
         }
         // Aqui soluciono el problema de las colisiones.
         init_pos = transform.position;  //Guardo la posición inicial del prefab
@@ -158,8 +156,7 @@ public class Enemy : MonoBehaviour
 					continue;
 				}
 				if(filaj[i].GetType () == typeof(Vector3)){
-					Vector3 ordpos;
-					ordpos = (Vector3) filaj [i];
+					Vector3 ordpos = (Vector3) filaj [i];
 					currordpos.x = ordpos.x;
 					currordpos.z = ordpos.z;
 				}else{
@@ -362,14 +359,12 @@ public class Enemy : MonoBehaviour
                     // between cells.
                     if(destiny.x != 0){
                         // Como hay que atinarle a el centro del flag, creo un vector 3:
-                        float x = destiny.x;
                         var newposition = gameObject.transform.position;
-                        newposition.x = x;
+                        newposition.x = destiny.x;
                         gameObject.transform.position = newposition;
 
-                        float z = destiny.z;
                         newposition = gameObject.transform.position;
-                        newposition.z = z;
+                        newposition.z = destiny.z;
                         gameObject.transform.position = newposition;
                     }
                 }
@@ -391,16 +386,14 @@ public class Enemy : MonoBehaviour
                 // Keeps the enemy on the lane of the nearest cell found, but only when it is
                 // within 5 units of it.
                 if(Mathf.Abs(gameObject.transform.position.x - nearest_cell.x) < 5){ 
-                    float x = nearest_cell.x;
                     var newposition = gameObject.transform.position;
-                    newposition.x = x;
+                    newposition.x = nearest_cell.x;
                     gameObject.transform.position = newposition;
                 }
             } else if (lastDirectionChoice != string.Empty) {
                 if(Mathf.Abs(gameObject.transform.position.z - nearest_cell.z) < 5){
-                    float z = nearest_cell.z;
                     var newposition = gameObject.transform.position;
-                    newposition.z = z;
+                    newposition.z = nearest_cell.z;
                     gameObject.transform.position = newposition;
                 }
             }
@@ -540,7 +533,7 @@ public class Enemy : MonoBehaviour
         state = 6;
 
         // Cambiar el material que tiene el prefab para que se haga transaparente
-        Shader tintedAlphaMaterial = Shader.Find ("Tinted Alpha Blend");
+        Shader tintedAlphaShader = Shader.Find ("Tinted Alpha Blend");
 
         Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
         foreach (Renderer r in renderers) {
@@ -549,7 +542,7 @@ public class Enemy : MonoBehaviour
                 r.enabled = false;
                 continue;
             }
-            r.material.shader = tintedAlphaMaterial;
+            r.material.shader = tintedAlphaShader;
         }
     }
 	/* Esta función cambia el valor del último flag desde el que ingreso el enemigo 

@@ -45,17 +45,17 @@ public class GravityBomb : MonoBehaviour {
     {
       (meshRnd[j] as MeshRenderer).enabled = false;
     }
-    Component[] childrenTags  = GetComponentsInChildren(typeof(ParticleEmitter));
-    for (int j = 0, max = childrenTags.Length; j < max; j ++)
+    Component[] emitters  = GetComponentsInChildren(typeof(ParticleEmitter));
+    for (int j = 0, max = emitters.Length; j < max; j ++)
     {
       // Only the child named "ring" emits, sized by expansion so the blast reach matches it.
-      if (childrenTags[j].gameObject.name == "ring")
+      if (emitters[j].gameObject.name == "ring")
       {
-        (childrenTags[j] as ParticleEmitter).enabled = true;
-        (childrenTags[j] as ParticleEmitter).maxSize = BossLevel.current_expansion;
+        (emitters[j] as ParticleEmitter).enabled = true;
+        (emitters[j] as ParticleEmitter).maxSize = BossLevel.current_expansion;
       }
       else
-        (childrenTags[j] as ParticleEmitter).enabled = false;
+        (emitters[j] as ParticleEmitter).enabled = false;
     }
 
     audio.clip = sound_explosion;

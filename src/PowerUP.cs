@@ -13,8 +13,6 @@ public class PowerUP : MonoBehaviour {
 
 	public virtual IEnumerator Start() {
 		rotation_speed = 5f;
-		// Mathf.Cos(2π) is 1, so RSsqr below equals rotation_speed.
-		float leg1 = Mathf.Cos (2 * Mathf.PI);
 		// Spinning stops for good once Pick succeeds, which ends this coroutine.
 		while (!picked) {
 			if (!hidden) {
@@ -22,8 +20,7 @@ public class PowerUP : MonoBehaviour {
 				// the other way. Past -12 it restarts at 6.
 				if (rotation_speed < 0) rotation_speed--;
 				else rotation_speed++;
-				float RSsqr = rotation_speed * leg1;
-				gameObject.transform.Rotate(0f, 0f, RSsqr);
+				gameObject.transform.Rotate(0f, 0f, rotation_speed);
 				if (rotation_speed > 12f) rotation_speed = -1f;
 				else if (rotation_speed < -12f) rotation_speed = 6f;
 			}

@@ -173,9 +173,7 @@ public class gameGUI : MonoBehaviour {
 			if(var_lifes<10)
 				_lifes1.texture = texture_numbers[var_lifes] as Texture;
 			else{
-				uint myhcar = (uint)(var_lifes%10);
-				
-				_lifes1.texture = texture_numbers[(int)myhcar] as Texture;
+				_lifes1.texture = texture_numbers[var_lifes % 10] as Texture;
 		
 				if(!_lifes2.enabled) _lifes2.enabled=true;
 				_lifes2.texture = texture_numbers[(int)(var_lifes / 10 % 10)] as Texture;

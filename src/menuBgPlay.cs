@@ -13,8 +13,6 @@ public virtual void OnMouseExit(){
 public virtual void OnMouseUp(){
 	menuPlay.showCharSelection();
 	
-		GameObject _go = GameObject.Find("mainMenuGUI");
-		menuGUI _gui = _go.GetComponent(typeof(menuGUI)) as menuGUI;
-		_gui.sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 	}
 }

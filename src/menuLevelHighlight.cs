@@ -64,9 +64,7 @@ public class menuLevelHighlight : MonoBehaviour {
 	
 	public virtual void OnMouseUp(){
 	if(guiTexture.color.a < 0.5f) return;
-			GameObject _go = GameObject.Find("mainMenuGUI");
-		menuGUI _gui = _go.GetComponent(typeof(menuGUI)) as menuGUI;
-		_gui.sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 
 		menuLevelHighlight.StartWorldLevel((uint)world, (uint)level);
 		

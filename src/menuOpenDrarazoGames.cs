@@ -7,8 +7,6 @@ public class menuOpenDrarazoGames : MonoBehaviour {
 	Application.OpenURL("http://www.studio.example");
 	
 		// The click sound plays after the URL is handed off.
-		GameObject _go = GameObject.Find("mainMenuGUI");
-		menuGUI _gui = _go.GetComponent(typeof(menuGUI)) as menuGUI;
-		_gui.sound_play("click");
+		(GameObject.Find("mainMenuGUI").GetComponent(typeof(menuGUI)) as menuGUI).sound_play("click");
 }
 }

@@ -46,12 +46,10 @@ public class menuPlay : MonoBehaviour
 	public static void  showCharSelection()
 	{
 	    Component[]  main_guiTextures = GameObject.Find("mainMenuGUI").GetComponentsInChildren(typeof(GUITexture));
-	    GUITexture guiTexture = null;
 	    
 	    foreach(GUITexture mainTexture in main_guiTextures)
 	    {
-	        guiTexture = mainTexture as GUITexture;
-	        guiTexture.enabled = false;
+	        mainTexture.enabled = false;
 	    }
 	    
 	    // The root object's own texture is enabled separately from its children.
@@ -61,8 +59,7 @@ public class menuPlay : MonoBehaviour
 	    
 	    foreach(GUITexture charTexture in char_guiTextures)
 	    {
-	        guiTexture = charTexture as GUITexture;
-	        guiTexture.enabled = true;
+	        charTexture.enabled = true;
 	    }
 	}
 }

@@ -14,25 +14,21 @@ public class menuPrevious : MonoBehaviour
         GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
 
         Component[] _guiTextures = GameObject.Find("selectCharacterMenuGUI").GetComponentsInChildren(typeof(GUITexture));
-        GUITexture guiTexture = null;
 
         foreach(GUITexture charTexture in _guiTextures)
         {
-            guiTexture = charTexture as GUITexture;
-            guiTexture.enabled = false;
+            charTexture.enabled = false;
         }
         
         var main_guiTextures = GameObject.Find("mainMenuGUI").GetComponentsInChildren(typeof(GUITexture));
         foreach(GUITexture mainTexture in main_guiTextures)
         {
-            guiTexture = mainTexture as GUITexture;
-            
             // These panels start hidden and only appear when hovered, so returning leaves them
             // off.
-            if(guiTexture.name == "menu_credits_bg" || guiTexture.name == "menu_games_bg" || guiTexture.name == "menu_games_author1" || guiTexture.name == "menu_games_author2")
+            if(mainTexture.name == "menu_credits_bg" || mainTexture.name == "menu_games_bg" || mainTexture.name == "menu_games_author1" || mainTexture.name == "menu_games_author2")
                 continue;
             
-            guiTexture.enabled = true;
+            mainTexture.enabled = true;
         }
     }
 

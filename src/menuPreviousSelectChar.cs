@@ -13,12 +13,10 @@ public class menuPreviousSelectChar : MonoBehaviour
 
 		// Hides the whole level screen before showing the character screen again.
 		Component[] _guiTextures = GameObject.Find("selectLevel").GetComponentsInChildren(typeof(GUITexture));
-        GUITexture guiTexture = null;
 
         foreach(GUITexture levelTexture in _guiTextures)
         {
-            guiTexture = levelTexture as GUITexture;
-            guiTexture.enabled = false;
+            levelTexture.enabled = false;
         }
 	    
         GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
@@ -27,8 +25,7 @@ public class menuPreviousSelectChar : MonoBehaviour
         
         foreach(GUITexture charTexture in char_guiTextures)
         {
-            guiTexture = charTexture as GUITexture;
-            guiTexture.enabled = true;
+            charTexture.enabled = true;
         }
 	}
 

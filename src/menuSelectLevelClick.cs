@@ -23,9 +23,8 @@ public class menuSelectLevelClick : MonoBehaviour
 	    // scene.
 	    if (nstars > 0 || prev_nstars > 0)
 	    {
-	        float alpha = 1.0f;
 	        Color c = mygui.color;
-	        c.a = alpha;
+	        c.a = 1.0f;
 	        mygui.color = c;
 
 	        // Star icons end in their index digit, e.g. "star_3" turns lit when the level has 3 or

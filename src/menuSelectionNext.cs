@@ -36,12 +36,10 @@ public class menuSelectionNext : MonoBehaviour
         GameObject.Find("mainMenuGUI").guiTexture.enabled = false;
         
         Component[] main_guiTextures = GameObject.Find("mainMenuGUI").GetComponentsInChildren(typeof(GUITexture));
-        GUITexture guiTexture = null;
 
         foreach(GUITexture mainTexture in main_guiTextures)
         {
-            guiTexture = mainTexture as GUITexture;
-            guiTexture.enabled = false;
+            mainTexture.enabled = false;
         }
 	    
         GameObject.Find("selectCharacterMenuGUI").guiTexture.enabled = false;
@@ -49,16 +47,14 @@ public class menuSelectionNext : MonoBehaviour
         Component[] char_guiTextures = GameObject.Find("selectCharacterMenuGUI").GetComponentsInChildren(typeof(GUITexture));
         foreach(GUITexture charTexture in char_guiTextures)
         {
-            guiTexture = charTexture as GUITexture;
-            guiTexture.enabled = false;
+            charTexture.enabled = false;
         }
 
         GameObject.Find("selectLevel").guiTexture.enabled = false;
         Component[] level_guiTextures = GameObject.Find("selectLevel").GetComponentsInChildren(typeof(GUITexture));
         foreach(GUITexture levelTexture in level_guiTextures)
         {
-            guiTexture = levelTexture as GUITexture;
-            guiTexture.enabled = true;
+            levelTexture.enabled = true;
         }
     }
 }
