@@ -49,7 +49,7 @@ public class BossLevel : MonoBehaviour {
 
     (character.GetComponent(typeof(CharController)) as CharController).walkSpeed = current_speed;
 
-    // Warranty Boss Controler has the current level
+    // Make sure the Boss controller has the current level
     (bossModel.GetComponent(typeof(Boss)) as Boss).boss_level = this;
 
     //Get the sound source
@@ -229,7 +229,7 @@ public class BossLevel : MonoBehaviour {
     character.animation.Play ("win");
     zoom_to_char ();
 
-    // Hide scear crow
+    // Hide scarecrow
     GameObject sc = GameObject.Find ("scare_crow_char");
     int i = 0;
     Component[] children  = sc.GetComponentsInChildren(typeof(GUITexture));

@@ -44,7 +44,7 @@ public class CharController : MonoBehaviour {
 	public  Vector3 find_bomb_place(Vector3 origin) {
 		Vector3 _rightPos = new Vector3(0,0,0);
 		// Cells 999 or more units away can never be chosen.
-		float _nearestPos = 999;
+		float _nearestDistance = 999;
 		
 		/*
 		 * Loop through all y axis entries
@@ -86,8 +86,8 @@ public class CharController : MonoBehaviour {
 				/* 
 				 * if the distance is lower than the previous read distance then we can take this position as a bomb position. Also we need to verify we haven't any other bombs in this position
 				 */
-				if (_tmpDistance < _nearestPos) {
-					_nearestPos = _tmpDistance;
+				if (_tmpDistance < _nearestDistance) {
+					_nearestDistance = _tmpDistance;
 					if (init.is_bomb_in_pos(_tmpPos))
 						_rightPos = new Vector3(0,0,0);
 					else 

@@ -3,20 +3,20 @@ using UnityEngine;
 
 [Serializable]
 public class PumpkinBomb : MonoBehaviour {
-	Rigidbody r;
+	Rigidbody rigid_body;
 	Vector3 destiny;
-	GameObject c;
+	GameObject player;
 	float timeTrigger;
 	AudioClip sound_explosion;
 
 	public virtual void Start() {
 		transform.Rotate(-90, -90, 0);
-		c = GameObject.FindGameObjectWithTag("Player");
-		r = GetComponent(typeof(Rigidbody)) as Rigidbody;
+		player = GameObject.FindGameObjectWithTag("Player");
+		rigid_body = GetComponent(typeof(Rigidbody)) as Rigidbody;
 		// Aims at the player's x/z at height 5. The force grows with distance, times 222–237
 		// because the random part is 0–15.
-		destiny = (new Vector3(c.transform.position.x, 5, c.transform.position.z) - this.transform.position);
-		r.AddForce(destiny * (222 + UnityEngine.Random.Range(0, 16)));
+		destiny = (new Vector3(player.transform.position.x, 5, player.transform.position.z) - this.transform.position);
+		rigid_body.AddForce(destiny * (222 + UnityEngine.Random.Range(0, 16)));
 
 		sound_explosion = Resources.Load("sound_explosion") as AudioClip;
 	}
@@ -28,8 +28,8 @@ public class PumpkinBomb : MonoBehaviour {
 	}
 
 	public virtual void OnTriggerEnter(Collider other) {
-		r.useGravity = false;
-		r.isKinematic = true;
+		rigid_body.useGravity = false;
+		rigid_body.isKinematic = true;
 		collider.isTrigger = false;
 		(gameObject.GetComponent(typeof(MeshRenderer)) as MeshRenderer).enabled = false;
 		(gameObject.GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter).enabled = true;		
@@ -38,7 +38,7 @@ public class PumpkinBomb : MonoBehaviour {
 		if (GlobalConfig.sound) audio.Play();
 		timeTrigger = Time.time;
 		// Only a hit on the player hurts them.
-		if (other.gameObject.tag == "Player") (c.GetComponent(typeof(CharController)) as CharController).StartCoroutine((c.GetComponent(typeof(CharController)) as CharController).BossAttacked());
+		if (other.gameObject.tag == "Player") (player.GetComponent(typeof(CharController)) as CharController).StartCoroutine((player.GetComponent(typeof(CharController)) as CharController).BossAttacked());
 	}
 
 	public virtual void Main() {

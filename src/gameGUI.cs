@@ -72,15 +72,15 @@ public class gameGUI : MonoBehaviour {
     public virtual void fixGUITextures(){
         var w = Screen.width;
         var h = Screen.height;
-        var hr = w/700f;
-        var vr = h/550f;
+        var wr = w/700f;
+        var hr = h/550f;
         foreach(GUITexture t in GetComponentsInChildren<GUITexture>()) {
             var r=t.guiTexture.pixelInset;
-            r.width = r.width * hr;
-            r.height = r.height * vr;
+            r.width = r.width * wr;
+            r.height = r.height * hr;
             
-            r.x = r.x * hr;
-            r.y = r.y * vr;
+            r.x = r.x * wr;
+            r.y = r.y * hr;
             
             t.guiTexture.pixelInset=r;
         }

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Player;
 
-// The rules and branches the jobs rest on.
+// Rules of play: the HUD, enemies, stars, bombs and power-ups.
 public class RuleTests
 {
   static readonly string PickPowerUp = Fire + Hide + "wait 3.3\n" + Walk (-1, 0, 1) + "wait 1\n";
